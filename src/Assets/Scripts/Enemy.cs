@@ -1,0 +1,118 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class Enemy : MonoBehaviour {
+
+
+    [SerializeField]
+    private int hp;
+
+    private Vector3 sliceStratPosition;
+    private Vector3 sliceEndPosition;
+
+    private Vector3 oldPostion;
+
+    bool isHit;
+
+    public int HP { //逆にhpはいらない。斬られたら死ぬので。
+        get { return hp; }
+    }
+
+    int testCount;
+
+
+
+
+
+
+
+    void Start()
+    {
+        hp = 1;
+
+        isHit = false;
+
+        sliceStratPosition = sliceEndPosition = Vector3.zero;
+    }
+    
+    void Update()
+    {
+        //プレイヤー追従
+        Vector3 player_PlayerHeight = GameSystem.I.GetPlayerPosition() - transform.localPosition;
+        float playerAngle = Mathf.Sqrt(Mathf.Pow(player_PlayerHeight.x, 2) + Mathf.Pow(player_PlayerHeight.y, 2));
+        float speed = 0.01f;
+        this.gameObject.transform.localPosition += new Vector3(player_PlayerHeight.x * (speed / playerAngle), player_PlayerHeight.y * (speed / playerAngle), 0);
+
+
+        if (!isHit) {
+            return;
+        }
+
+
+        if (oldPostion==sliceEndPosition)
+        {
+            testCount++;
+
+            List<SpriteSlicer2DSliceInfo> tmpSprite = new List<SpriteSlicer2DSliceInfo>();
+
+            sliceEndPosition = (sliceEndPosition * 2 - sliceStratPosition);
+            sliceStratPosition -= sliceEndPosition;
+            SpriteSlicer2D.SliceSprite(sliceStratPosition, sliceEndPosition, gameObject, true, 5, ref tmpSprite);   //スプライトをスライスする
+
+            Debug.Log("スライスしました");
+
+            Debug.Log ("start="+sliceStratPosition +"   end="+sliceEndPosition);
+
+            Instantiate(Resources.Load("TestPoint") as GameObject).transform.position = sliceStratPosition;
+            Instantiate(Resources.Load("TestPoint") as GameObject).transform.position = sliceEndPosition;
+
+            isHit = false;
+
+            //物理演算つける
+            foreach (SpriteSlicer2DSliceInfo sliceInfo in tmpSprite)
+            {
+
+                foreach (GameObject T in sliceInfo.ChildObjects)
+                {
+                    T.GetComponent<Rigidbody2D>().gravityScale = 1;
+                }
+            }
+
+        }
+
+        oldPostion = sliceEndPosition;
+    }
+
+
+    public Vector3 GetPosition()
+    {
+        return this.gameObject.transform.localPosition;
+    }
+
+    void OnTriggerEnter2D(Collider2D c)
+    {
+        Debug.Log("敵に斬通ってます");
+
+        if (c.tag == "Attack")
+        {
+            if(sliceStratPosition == Vector3.zero)
+            {
+                sliceStratPosition = c.transform.position;
+            }
+            sliceEndPosition = c.transform.position;
+
+            isHit = true;
+
+        }
+        else if (c.tag == "Player")
+        {
+
+            EnemyManager.I.CheckEnemyList(this);
+
+            Destroy(this.gameObject);
+        }
+
+
+    }
+
+}

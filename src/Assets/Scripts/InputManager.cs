@@ -1,0 +1,189 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+
+public class InputManager : MonoBehaviour {
+
+    int touchCount;
+
+    bool mouseFlag;
+
+    //線のプレハブ
+    [SerializeField]
+    private Line linePrefab;
+
+    public Text DebuText;
+
+    [SerializeField]
+    private Text text;
+
+    //矢印のプレハブ
+    [SerializeField]
+    private GameObject zyuuPrefab;
+
+    //斬撃エフェクトのプレハブ
+    [SerializeField]
+    private ZangekiEffect zangekiPrefab;
+
+    [SerializeField]
+    private GameObject SliceTestObject;
+
+    private GameObject arrowPool;
+
+
+
+    private List<Line> touchLine = new List<Line>();
+
+    private bool isTouch; //現在タッチしているかどうか
+
+    private Vector2 touchPosition;//タッチしている位置
+    private Vector2 oldPosition;//前フレームのタッチ位置
+
+
+    private float touchLenght = 10;//タッチしてきた線の長さ
+
+    const int ZangekiCount = 100;
+
+    List<List<Line>> touchTotalLine = new List<List<Line>>();
+
+
+    //線を生成する距離
+    const float c_distanceLinePoint = 0.16f;
+    int touchListActiveCount;
+
+
+	// Use this for initialization
+	void Start () {
+        touchLine.Clear();
+        isTouch = false;
+        touchCount = 0;
+        mouseFlag = false;
+        arrowPool = GameObject.Find("ArrowPool");
+    }
+	
+	// Update is called once per frame
+	void Update () {
+
+
+        DebuText.text = "今のタッチ数="+Input.touchCount;
+
+	}
+    
+
+}
+
+/// <summary>
+/// エフェクト
+/// </summary>
+public class Line : MonoBehaviour
+{
+
+    public Vector3 originPosition;       // 線の始点
+
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    /// <summary>
+    /// 斬撃生成
+    /// </summary>
+    public void Zangeki(ZangekiEffect obj, Vector3 rotation, int count)
+    {
+        ZangekiEffect tmp = Instantiate(obj);
+
+        tmp.SetZangeki(transform.localPosition, rotation, count);
+    }
+}
+
+/// <summary>
+/// プレイヤー
+/// </summary>
+public class Player : MonoBehaviour {
+
+    public int playerHP;
+
+    const int MaxHp = 3;
+
+    const float moveSpeed = 0.2f;
+
+
+    [SerializeField]
+    private List<GameObject> hpList;
+
+
+
+    // Use this for initialization
+    void Start () {
+        playerHP = MaxHp;
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        MovePlayer();
+
+
+
+    }
+
+    private void MovePlayer()
+    {
+
+    }
+
+    public Vector3 ReturnPosition()
+    {
+        return gameObject.transform.localPosition;
+    }
+
+    public float RetuenLocalPositionX()
+    {
+        return transform.localPosition.x;
+    }
+
+    private void DamegeHP()
+    {
+        if (playerHP <= 0)
+        {
+            return;
+        }
+
+        Debug.Log("ダメージをくらいました"+playerHP);
+
+        playerHP -= 1;
+
+        hpList[playerHP].SetActive(false);
+
+        if (playerHP == 0)
+        {
+            GameSystem.I.GameOver();
+        }
+    }
+
+    
+
+
+
+    void OnTriggerEnter2D(Collider2D c)
+    {
+        if (c.tag == "Enemy")
+        {
+            Debug.Log("enemyとあたりました");
+
+
+
+            DamegeHP();
+
+        }
+    }
+    
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Zyuu : MonoBehaviour
+{
+
+    void OnAnimationFinish()
+    {
+        Destroy(this.gameObject);
+    }
+}
