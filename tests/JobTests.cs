@@ -80,6 +80,16 @@ public class JobTests
     }
 
     [Fact]
+    public void HoldingRightMovesThePlayerAndReplacesTheGround()
+    {
+        Prototype.Command("right 40");
+        Assert.Contains("player (5.0, -1.0, 0.0)", Prototype.State());
+        Assert.Contains("| Stage2(Clone) (8.0, -2.0, 0.0) |", Prototype.State());
+        Prototype.Command("right 40");
+        Assert.Contains("| Stage1(Clone) (16.0, -2.0, 0.0) |", Prototype.State());
+    }
+
+    [Fact]
     public void TouchCountIsShown()
     {
         Input.touchCount = 1;

@@ -137,7 +137,7 @@ public class Player : MonoBehaviour {
 
     private void MovePlayer()
     {
-
+        transform.localPosition += new Vector3(Input.GetAxis("Horizontal") * moveSpeed, 0, 0);
     }
 
     public Vector3 ReturnPosition()
