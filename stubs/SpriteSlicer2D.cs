@@ -1,5 +1,4 @@
-// Small replacement for the Sprite Slicer 2D asset (outside code, not the asset): cuts an object's
-// PolygonCollider2D outline in two along the segment from start to end, where it crosses the outline.
+// Small replacement for the Sprite Slicer 2D asset (outside code): cuts a PolygonCollider2D outline in two.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
-// Plain stand-in for the Unity engine (not Unity): only the members that the game, the slicer
-// and the start call, and a frame loop that runs the scene's behaviours the way Unity's player does.
+// Plain stand-in for the Unity engine (not Unity): the members the game calls, and a frame loop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +12,7 @@ public class SerializeField : Attribute
 
 public class Object
 {
-    public string name { get; set; }
+    public string name;
 
     public static T Instantiate<T>(T original) where T : Object
     {
@@ -59,7 +58,7 @@ public class GameObject : Object
         return component;
     }
 
-    // Unity が名前で呼ぶメソッド（Start, Update, OnTriggerEnter2D, OnAnimationFinish）
+    // 名前で呼ぶ
     public void SendMessage(string methodName, object value = null)
     {
         foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
@@ -85,7 +84,7 @@ public class MonoBehaviour : Component
     internal void Call(string methodName, object value)
     {
         MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        method?.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
+        method?.Invoke(this, value == null ? null : new[] { value });
     }
 }
 
@@ -124,9 +123,8 @@ public class Rigidbody2D : Component
 
 public class Camera : Component
 {
-    public static Camera main => Application.objects.Select(o => o.GetComponent<Camera>()).First(c => c != null);
+    public static Camera main => GameObject.Find("Main Camera").GetComponent<Camera>();
 
-    // 画面はワールド単位
     public Vector3 ScreenToWorldPoint(Vector3 position) => position + transform.position;
 }
 
@@ -134,12 +132,7 @@ public struct Vector3
 {
     public float x, y, z;
 
-    public Vector3(float x, float y, float z = 0)
-    {
-        this.x = x;
-        this.y = y;
-        this.z = z;
-    }
+    public Vector3(float x, float y, float z = 0) => (this.x, this.y, this.z) = (x, y, z);
 
     public static Vector3 zero => new Vector3(0, 0);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -156,11 +149,7 @@ public struct Vector2
 {
     public float x, y;
 
-    public Vector2(float x, float y)
-    {
-        this.x = x;
-        this.y = y;
-    }
+    public Vector2(float x, float y) => (this.x, this.y) = (x, y);
 
     public static float Distance(Vector2 a, Vector2 b) => Mathf.Sqrt(Mathf.Pow(a.x - b.x, 2) + Mathf.Pow(a.y - b.y, 2));
 }
@@ -189,7 +178,6 @@ public static class Time
     public static int frameCount;
 }
 
-// 押されているものはスタートが入れる
 public static class Input
 {
     public static int touchCount;
@@ -226,7 +214,6 @@ public static class Application
         scenes[name]();
     }
 
-    // 1フレーム：Start, Update, 重力, トリガー
     public static void Frame()
     {
         Time.frameCount++;
@@ -266,15 +253,10 @@ public static class Application
 
     static T[] All<T>() => objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<T>()).ToArray();
 
-    static float[] Bounds(PolygonCollider2D c)
-    {
-        Vector3 p = c.transform.position;
-        return new[] { c.points.Min(q => q.x) + p.x, c.points.Min(q => q.y) + p.y, c.points.Max(q => q.x) + p.x, c.points.Max(q => q.y) + p.y };
-    }
-
     static bool Overlaps(PolygonCollider2D a, PolygonCollider2D b)
     {
-        float[] r = Bounds(a), s = Bounds(b);
-        return a.enabled && b.enabled && r[0] < s[2] && s[0] < r[2] && r[1] < s[3] && s[1] < r[3];
+        Vector3 d = b.transform.position - a.transform.position;
+        return a.enabled && b.enabled && a.points.Min(p => p.x) < b.points.Max(p => p.x) + d.x && b.points.Min(p => p.x) + d.x < a.points.Max(p => p.x)
+            && a.points.Min(p => p.y) < b.points.Max(p => p.y) + d.y && b.points.Min(p => p.y) + d.y < a.points.Max(p => p.y);
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class JobTests
@@ -14,14 +13,12 @@ public class JobTests
         Application.LoadLevel("prototype");
     }
 
-    static List<T> All<T>()
-    {
-        return Application.objects.Select(o => o.GetComponent<T>()).Where(c => c != null).ToList();
-    }
+    static List<T> All<T>() => Application.objects.Select(o => o.GetComponent<T>()).Where(c => c != null).ToList();
 
-    static Player Player
+    static string Enter(string command)
     {
-        get { return All<Player>()[0]; }
+        Prototype.Command(command);
+        return Prototype.State();
     }
 
     [Fact]
@@ -31,9 +28,7 @@ public class JobTests
         StringWriter output = new StringWriter();
         Console.SetOut(output);
         Prototype.Main();
-        string[] lines = output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
-        Assert.Equal(2, lines.Length);
-        Assert.All(lines, line => Assert.Contains("player (-3.0, -1.0, 0.0) hp 3 hearts 3", line));
+        Assert.Matches("^(frame .* player \\(-3.0, -1.0, 0.0\\) hp 3 hearts 3 .*\n){2}$", output.ToString());
     }
 
     [Fact]
@@ -42,12 +37,9 @@ public class JobTests
         HashSet<Enemy> spawned = new HashSet<Enemy>();
         for (int frame = 1; frame <= 3000; frame++)
         {
-            Prototype.Run(1);
+            Enter("wait 1");
             spawned.UnionWith(All<Enemy>());
-            if (frame == 300 || frame == 540)
-            {
-                Assert.Equal(frame / 240, spawned.Count);
-            }
+            Assert.True(frame % 240 != 60 || spawned.Count == Math.Min(frame / 240, 10));
         }
         Assert.Equal(10, spawned.Count);
     }
@@ -55,56 +47,59 @@ public class JobTests
     [Fact]
     public void EnemyChasesThePlayer()
     {
-        Prototype.Run(300);
+        Enter("wait 300");
         float x = All<Enemy>()[0].GetPosition().x;
-        Prototype.Run(1);
+        Enter("wait 1");
         Assert.Equal(x - 0.01f, All<Enemy>()[0].GetPosition().x, 4);
     }
 
     [Fact]
     public void ContactCostsOneHpAndTheEnemy()
     {
-        Prototype.Run(960);
-        Assert.Contains("hp 2 hearts 2", Prototype.State());
+        Assert.Contains("hp 2 hearts 2", Enter("wait 960"));
         Assert.Equal(2, All<Enemy>().Count);
     }
 
     [Fact]
     public void GameOverAtZeroHp()
     {
-        Prototype.Run(1400);
-        Assert.Equal("", GameObject.Find("debugText").GetComponent<Text>().text);
-        Prototype.Run(40);
-        Assert.Equal("GameOver", GameObject.Find("debugText").GetComponent<Text>().text);
-        Assert.Equal(Color.clear, Player.GetComponent<SpriteRenderer>().color);
+        Assert.Contains("debugText= ", Enter("wait 1400"));
+        Assert.Contains("hp 0 hearts 0 RGBA(0, 0, 0, 0) |", Enter("wait 40"));
+        Assert.Contains("debugText=GameOver", Prototype.State());
     }
 
     [Fact]
     public void HoldingRightMovesThePlayerAndReplacesTheGround()
     {
-        Prototype.Command("right 40");
-        Assert.Contains("player (5.0, -1.0, 0.0)", Prototype.State());
-        Assert.Contains("| Stage2(Clone) (8.0, -2.0, 0.0) |", Prototype.State());
-        Prototype.Command("right 40");
-        Assert.Contains("| Stage1(Clone) (16.0, -2.0, 0.0) |", Prototype.State());
+        Assert.Contains("player (5.0, -1.0, 0.0) hp 3 hearts 3 RGBA(1, 1, 1, 1) | Stage2(Clone) (8.0, -2.0, 0.0) |", Enter("right 40"));
+        Assert.Contains("| Stage1(Clone) (16.0, -2.0, 0.0) |", Enter("right 40"));
+    }
+
+    [Fact]
+    public void SwipeLeavesASlashAtEachLine()
+    {
+        Assert.Contains("Ground (0.0, -2.0, 0.0) Zangeki(Clone) (4.0, 0.0, 0.0) Zangeki(Clone) (4.0, -0.2, 0.0)", Enter("swipe 4 0 4 -2"));
+        List<ZangekiEffect> slashes = All<ZangekiEffect>();
+        Assert.Equal(11, slashes.Count);
+        Assert.All(slashes, slash => Assert.Equal(40, slash.transform.eulerAngles.z, 3));
+        Enter("wait 1");
+        Assert.Equal((Color.white, Color.clear), (slashes[0].GetComponent<SpriteRenderer>().color, slashes[10].GetComponent<SpriteRenderer>().color));
+        Assert.DoesNotContain("Zangeki", Enter("wait 11"));
     }
 
     [Fact]
     public void TouchCountIsShown()
     {
         Input.touchCount = 1;
-        Prototype.Run(1);
-        Input.touchCount = 0;
-        Assert.Equal("今のタッチ数=1", GameObject.Find("DebuText").GetComponent<Text>().text);
+        Application.Frame();
+        Assert.Contains("DebuText=今のタッチ数=1", Enter("wait 0"));
     }
 
     [Fact]
     public void ReloadStartsAfresh()
     {
-        Prototype.Run(960);
-        Prototype.Command("reload");
-        Assert.Contains("hp 3 hearts 3", Prototype.State());
-        Assert.Empty(All<Enemy>());
+        Enter("wait 960");
+        Assert.Contains("hp 3 hearts 3 RGBA(1, 1, 1, 1) | Ground (0.0, -2.0, 0.0) |", Enter("reload"));
     }
 
     [Fact]
@@ -112,9 +107,9 @@ public class JobTests
     {
         GameObject sakura = new GameObject("Sakura");
         sakura.AddComponent<Sakura>();
-        Prototype.Run(8);
+        Enter("wait 8");
         Assert.True(sakura.live);
-        Prototype.Run(1);
+        Enter("wait 1");
         Assert.False(sakura.live);
     }
 
@@ -123,7 +118,7 @@ public class JobTests
     {
         GameObject zyuu = new GameObject("Zyuu");
         zyuu.AddComponent<Zyuu>();
-        Prototype.Run(1);
+        Enter("wait 1");
         Assert.True(zyuu.live);
         zyuu.SendMessage("OnAnimationFinish");
         Assert.False(zyuu.live);

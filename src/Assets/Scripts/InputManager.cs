@@ -68,6 +68,34 @@ public class InputManager : MonoBehaviour {
 
         DebuText.text = "今のタッチ数="+Input.touchCount;
 
+        if (Input.GetMouseButton(0))
+        {
+            touchPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+
+            //押した時と、前の線から離れた時に線を生成
+            if (!isTouch || Vector2.Distance(touchPosition, oldPosition) > c_distanceLinePoint)
+            {
+                oldPosition = touchPosition;
+                touchLine.Add(Instantiate(linePrefab));
+                touchLine[touchLine.Count - 1].transform.localPosition = touchPosition;
+            }
+            isTouch = true;
+        }
+        else if (isTouch)
+        {
+            isTouch = false;
+
+            //始点から終点への角度で斬撃生成
+            Vector3 firstPosition = touchLine[0].transform.localPosition;
+            Vector3 rotation = new Vector3(0, 0, Mathf.Atan2(touchPosition.y - firstPosition.y, touchPosition.x - firstPosition.x) * Mathf.Rad2Deg);
+            for (int i = 0; i < touchLine.Count; i++)
+            {
+                touchLine[i].Zangeki(zangekiPrefab, rotation, i);
+                Destroy(touchLine[i].gameObject);
+            }
+            touchLine.Clear();
+        }
+
 	}
     
 
