@@ -88,6 +88,17 @@ public class JobTests
     }
 
     [Fact]
+    public void SlashAcrossAnEnemyCutsItInTwo()
+    {
+        Enter("wait 340");
+        Enter("swipe 2 0 2 -2");
+        Assert.Contains("Ground (0.0, -2.0, 0.0) Enemy(Clone) (3.8, -1.0, 0.0) |", Enter("wait 12"));
+        Enter("swipe 4 0 4 -2");
+        Assert.Contains("Ground (0.0, -2.0, 0.0) Enemy(Clone) piece (3.6, -1.1, 0.0) Enemy(Clone) piece (3.6, -1.1, 0.0)"
+            + " TestPoint(Clone) (4.0, 0.8, 0.0) TestPoint(Clone) (4.0, -2.8, 0.0) |", Enter("wait 12"));
+    }
+
+    [Fact]
     public void TouchCountIsShown()
     {
         Input.touchCount = 1;

@@ -56,7 +56,7 @@ public class Enemy : MonoBehaviour {
             List<SpriteSlicer2DSliceInfo> tmpSprite = new List<SpriteSlicer2DSliceInfo>();
 
             sliceEndPosition = (sliceEndPosition * 2 - sliceStratPosition);
-            sliceStratPosition -= sliceEndPosition;
+            sliceStratPosition = sliceStratPosition * 2 - oldPostion;//oldPostionは延長前の終点
             SpriteSlicer2D.SliceSprite(sliceStratPosition, sliceEndPosition, gameObject, true, 5, ref tmpSprite);   //スプライトをスライスする
 
             Debug.Log("スライスしました");
