@@ -7,10 +7,10 @@ public class Enemy : MonoBehaviour {
     [SerializeField]
     private int hp;
 
-    private Vector3 sliceStratPosition;
+    private Vector3 sliceStartPosition;
     private Vector3 sliceEndPosition;
 
-    private Vector3 oldPostion;
+    private Vector3 oldSliceEndPosition;
 
     bool isHit;
 
@@ -32,7 +32,7 @@ public class Enemy : MonoBehaviour {
 
         isHit = false;
 
-        sliceStratPosition = sliceEndPosition = Vector3.zero;
+        sliceStartPosition = sliceEndPosition = Vector3.zero;
     }
     
     void Update()
@@ -49,21 +49,21 @@ public class Enemy : MonoBehaviour {
         }
 
 
-        if (oldPostion==sliceEndPosition)
+        if (oldSliceEndPosition==sliceEndPosition)
         {
             testCount++;
 
             List<SpriteSlicer2DSliceInfo> tmpSprite = new List<SpriteSlicer2DSliceInfo>();
 
-            sliceEndPosition = (sliceEndPosition * 2 - sliceStratPosition);
-            sliceStratPosition = sliceStratPosition * 2 - oldPostion;//oldPostionは延長前の終点
-            SpriteSlicer2D.SliceSprite(sliceStratPosition, sliceEndPosition, gameObject, true, 5, ref tmpSprite);   //スプライトをスライスする
+            sliceEndPosition = (sliceEndPosition * 2 - sliceStartPosition);
+            sliceStartPosition = sliceStartPosition * 2 - oldSliceEndPosition;//oldSliceEndPositionは延長前の終点
+            SpriteSlicer2D.SliceSprite(sliceStartPosition, sliceEndPosition, gameObject, true, 5, ref tmpSprite);   //スプライトをスライスする
 
             Debug.Log("スライスしました");
 
-            Debug.Log ("start="+sliceStratPosition +"   end="+sliceEndPosition);
+            Debug.Log ("start="+sliceStartPosition +"   end="+sliceEndPosition);
 
-            Instantiate(Resources.Load("TestPoint") as GameObject).transform.position = sliceStratPosition;
+            Instantiate(Resources.Load("TestPoint") as GameObject).transform.position = sliceStartPosition;
             Instantiate(Resources.Load("TestPoint") as GameObject).transform.position = sliceEndPosition;
 
             isHit = false;
@@ -80,7 +80,7 @@ public class Enemy : MonoBehaviour {
 
         }
 
-        oldPostion = sliceEndPosition;
+        oldSliceEndPosition = sliceEndPosition;
     }
 
 
@@ -95,9 +95,9 @@ public class Enemy : MonoBehaviour {
 
         if (c.tag == "Attack")
         {
-            if(sliceStratPosition == Vector3.zero)
+            if(sliceStartPosition == Vector3.zero)
             {
-                sliceStratPosition = c.transform.position;
+                sliceStartPosition = c.transform.position;
             }
             sliceEndPosition = c.transform.position;
 

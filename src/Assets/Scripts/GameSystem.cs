@@ -22,7 +22,7 @@ public class GameSystem : MonoBehaviour {
     private int groundCount;
 
 
-    private float jusgeX = 4.4f;//グラウンド生成判定
+    private float judgeX = 4.4f;//グラウンド生成判定
 
 
     public static GameSystem I;
@@ -46,7 +46,7 @@ public class GameSystem : MonoBehaviour {
 	void Update () {
         
 
-        if (CheckNecessaryGenenationGround())
+        if (CheckNecessaryGenerationGround())
         {
             groundCount++;
             
@@ -74,9 +74,9 @@ public class GameSystem : MonoBehaviour {
 
     
 
-    private bool CheckNecessaryGenenationGround()
+    private bool CheckNecessaryGenerationGround()
     {
-        if (player.RetuenLocalPositionX() > jusgeX + groundX)
+        if (player.ReturnLocalPositionX() > judgeX + groundX)
         {
             return true;
         }

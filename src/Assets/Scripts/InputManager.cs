@@ -41,7 +41,7 @@ public class InputManager : MonoBehaviour {
     private Vector2 oldPosition;//前フレームのタッチ位置
 
 
-    private float touchLenght = 10;//タッチしてきた線の長さ
+    private float touchLength = 10;//タッチしてきた線の長さ
 
     const int ZangekiCount = 100;
 
@@ -173,12 +173,12 @@ public class Player : MonoBehaviour {
         return gameObject.transform.localPosition;
     }
 
-    public float RetuenLocalPositionX()
+    public float ReturnLocalPositionX()
     {
         return transform.localPosition.x;
     }
 
-    private void DamegeHP()
+    private void DamageHP()
     {
         if (playerHP <= 0)
         {
@@ -209,7 +209,7 @@ public class Player : MonoBehaviour {
 
 
 
-            DamegeHP();
+            DamageHP();
 
         }
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class ZangekiEffect : MonoBehaviour {
 
     float setActiveTime;
-    float deletsTime;
+    float deleteTime;
 
     float totalTime;
 
@@ -29,7 +29,7 @@ public class ZangekiEffect : MonoBehaviour {
             gameObject.GetComponent<PolygonCollider2D>().enabled = true;
 
         }
-        else if(nowDraw && totalTime> deletsTime)
+        else if(nowDraw && totalTime> deleteTime)
         {
             Destroy(gameObject);
         }
@@ -48,7 +48,7 @@ public class ZangekiEffect : MonoBehaviour {
         transform.eulerAngles = (rotation+oldSpriteRotation);
         
         setActiveTime = count/5 * 0.01f;
-        deletsTime = 0.1f+ setActiveTime;
+        deleteTime = 0.1f+ setActiveTime;
 
     }
 
