@@ -38,10 +38,10 @@ public class Enemy : MonoBehaviour {
     void Update()
     {
         //プレイヤー追従
-        Vector3 player_PlayerHeight = GameSystem.I.GetPlayerPosition() - transform.localPosition;
-        float playerAngle = Mathf.Sqrt(Mathf.Pow(player_PlayerHeight.x, 2) + Mathf.Pow(player_PlayerHeight.y, 2));
+        Vector3 enemyToPlayer = GameSystem.I.GetPlayerPosition() - transform.localPosition;
+        float playerDistance = Mathf.Sqrt(Mathf.Pow(enemyToPlayer.x, 2) + Mathf.Pow(enemyToPlayer.y, 2));
         float speed = 0.01f;
-        this.gameObject.transform.localPosition += new Vector3(player_PlayerHeight.x * (speed / playerAngle), player_PlayerHeight.y * (speed / playerAngle), 0);
+        this.gameObject.transform.localPosition += new Vector3(enemyToPlayer.x * (speed / playerDistance), enemyToPlayer.y * (speed / playerDistance), 0);
 
 
         if (!isHit) {
@@ -72,9 +72,9 @@ public class Enemy : MonoBehaviour {
             foreach (SpriteSlicer2DSliceInfo sliceInfo in tmpSprite)
             {
 
-                foreach (GameObject T in sliceInfo.ChildObjects)
+                foreach (GameObject childObject in sliceInfo.ChildObjects)
                 {
-                    T.GetComponent<Rigidbody2D>().gravityScale = 1;
+                    childObject.GetComponent<Rigidbody2D>().gravityScale = 1;
                 }
             }
 
