@@ -44,7 +44,6 @@ public class GameObject : Object
         Application.objects.Add(this);
     }
 
-    public GameObject gameObject => this;
     public bool live => activeSelf && Application.objects.Contains(this);
 
     public static GameObject Find(string name) => Application.objects.FirstOrDefault(o => o.activeSelf && o.name == name);

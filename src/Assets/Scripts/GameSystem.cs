@@ -51,7 +51,7 @@ public class GameSystem : MonoBehaviour {
             groundCount++;
             
 
-            Vector3 oldGroundPosition = nowGround.gameObject.transform.localPosition;
+            Vector3 oldGroundPosition = nowGround.transform.localPosition;
             Destroy(nowGround);
 
             if (groundCount % 2 == 1)
@@ -62,7 +62,7 @@ public class GameSystem : MonoBehaviour {
             {
                 nowGround = Instantiate(stage1Prefab);
             }
-            nowGround.gameObject.transform.localPosition = oldGroundPosition + new Vector3(newGroundGenerationX, 0, 0);
+            nowGround.transform.localPosition = oldGroundPosition + new Vector3(newGroundGenerationX, 0, 0);
 
 
             groundX = nowGround.transform.localPosition.x;

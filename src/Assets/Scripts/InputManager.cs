@@ -127,9 +127,7 @@ public class Line : MonoBehaviour
     /// </summary>
     public void Zangeki(ZangekiEffect obj, Vector3 rotation, int count)
     {
-        ZangekiEffect tmp = Instantiate(obj);
-
-        tmp.SetZangeki(transform.localPosition, rotation, count);
+        Instantiate(obj).SetZangeki(transform.localPosition, rotation, count);
     }
 }
 
